@@ -14,7 +14,7 @@ namespace AgentController
         public static string ServiceText(this Message request)
         {
             string service = "";
-            short sCode = IntegratorController.IntegratorClient.GetServiceId(request.type);
+            short sCode = IntegratorClient.GetServiceId(request.type);
             // IsDefined needs the boxed value to match the enum's underlying type, hence the cast
             // to int; an unknown code falls back to its number.
             if (Enum.IsDefined(typeof(ControllerService), (int)sCode))
@@ -34,7 +34,7 @@ namespace AgentController
         public static string MethodText(this Message request)
         {
             string method = "";
-            short sCode = IntegratorController.IntegratorClient.GetMethodId(request.type);
+            short sCode = IntegratorClient.GetMethodId(request.type);
             // A code not in ControllerMethods prints as its decimal value rather than throwing.
             if (Enum.IsDefined(typeof(ControllerMethods), (int)sCode))
             {
