@@ -137,6 +137,7 @@ public class ControllerTests : IDisposable
         string uninstalled = Loopback.Data<AgentID>(Send(ServiceId.Deployment, (int)DeploymentMethod.Uninstall, deployment)).id;
 
         Assert.Equal(installed, uninstalled);
+        Assert.Equal(0, Loopback.Data<AgentInfo>(Send(ServiceId.Deployment, (int)DeploymentMethod.GetAgentInfo, deployment)).version);
         deployment.password = "wrong";
         Assert.Equal((int)AgentError.InternalError, Loopback.Error(Send(ServiceId.Deployment, (int)DeploymentMethod.Install, deployment)).errorCode);
     }
@@ -167,5 +168,46 @@ public class ControllerTests : IDisposable
         ErrorInformation error = Loopback.Error(Send(ServiceId.Controller, 3, new AgentID()));
 
         Assert.Equal((int)ControllerErrorCode.SendingRequestFailed, error.errorCode);
+    }
+    [Fact]
+    public void ConfigChangeIsSavedInTheSettings()
+    {
+        Send(ServiceId.ConfigChange, (int)ConfigChangeMethod.NotifyConfigChaged, new ConfigChangeMessage { locationPath = @"\\server\config", user = "u", password = "p" });
+
+        ConfigLocation saved = Settings.Load(crmiIni).ConfigLocation;
+        Assert.Equal(@"\\server\config", saved.locationPath);
+        Assert.Equal("p", AgentFramework.Security.Decrypt(saved.password));
+        Assert.Equal(settings.ID, Loopback.Data<ControllerId>(Send(ServiceId.NewController, 1, new AgentID())).id);
+    }
+
+    [Fact]
+    public void AgentsGetTheControllersCommunicationSettingsAndInstaller()
+    {
+        AgentCommunicationSettings communication = Loopback.Data<AgentCommunicationSettings>(Send(ServiceId.Controller, 4, new AgentID()));
+        Assert.Equal("127.0.0.1:8091", communication.serverAddress);
+        Assert.Equal(settings.AgentComm.controller.user, communication.serverUser);
+
+        Environment.SetEnvironmentVariable("CONTROLLER_HOME", crmiIni.Path());
+        File.WriteAllText(Path.Combine(crmiIni.Path(), "Agent", "OneGuardAgent.msi"), "installer");
+        File.WriteAllText(Path.Combine(crmiIni.Path(), "Agent", "agentsVersions.xml"),
+            "<Configuration><Agent Type=\"-1\"><FileName>OneGuardAgent.msi</FileName><Version>2.0.0.0</Version><Checksum>abc</Checksum></Agent></Configuration>");
+        AgentInstallerResponse installer = Loopback.Data<AgentInstallerResponse>(Send(ServiceId.Controller, 5, new AgentID()));
+        Environment.SetEnvironmentVariable("CONTROLLER_HOME", null);
+
+        Assert.Equal("2.0.0.0", installer.InstallerVersion);
+        Assert.Equal("installer", System.Text.Encoding.UTF8.GetString(installer.InstallerData));
+    }
+
+    [Fact]
+    public void AnUninstallingAgentIsNoLongerConnected()
+    {
+        Loopback.Agent agent = ConnectedAgent();
+        ForwardMessage forward = new ForwardMessage { wrappedMessage = new Message { type = (3 << 16) | 1, data = new byte[] { 1 } } };
+        Assert.Equal(new byte[] { 1 }, integrator.Send(Loopback.Request(8, 1, tag, forward)).data);
+
+        agent.Send(Loopback.Request(6, 1, settings.AgentComm.controller.communicationId,
+            new AgentStatusChanged { agentId = agent.id.ToString(), status = AgentStatusChanged.AgentStatus.Uninstalling }));
+
+        Assert.Equal((int)AgentError.InternalError, Loopback.Error(integrator.Send(Loopback.Request(8, 1, tag, forward))).errorCode);
     }
 }
