@@ -102,4 +102,34 @@ public class CommTests
         Assert.Equal(new[] { "a", "b" }, forwarded.Item3);
         client.Stop();
     }
+    [Fact]
+    public void APollingClientHoldsAtMostMaxServerRequestsAndRemovalFailsWhatIsPending()
+    {
+        string address = "http://127.0.0.1:" + Loopback.FreePort() + "/host/";
+        CommServerHost host = new CommServerHost(new System.Collections.Generic.List<string> { address }, "user", "password");
+        TaskCompletionSource<Guid> connected = new TaskCompletionSource<Guid>(), disconnected = new TaskCompletionSource<Guid>();
+        host.onClientConnected += id => connected.TrySetResult(id);
+        host.onClientDisconnected += id => disconnected.TrySetResult(id);
+        DuplexHttpService service = new DuplexHttpService(host);
+        host.Open();
+        System.Collections.Concurrent.BlockingCollection<Message> held = new System.Collections.Concurrent.BlockingCollection<Message>();
+        PollingServiceClient client = new PollingServiceClient(Guid.NewGuid(), address, "user", AgentFramework.Security.Encrypt("password"), null, null, null, 1024, 4, 1, held.Add);
+        client.Receive();
+        Guid clientId = connected.Task.Result;
+
+        Task<Message> first = service.SendRequestAsync(clientId, new Message { data = new byte[] { 1 } }, CancellationToken.None);
+        Task<Message> second = service.SendRequestAsync(clientId, new Message { data = new byte[] { 2 } }, CancellationToken.None);
+        Message taken, pushed;
+        Assert.True(held.TryTake(out pushed, 5000));
+        Assert.False(held.TryTake(out taken, 3000));
+        client.Respond(new Message { id = pushed.id, data = new byte[] { 10 } });
+        Assert.Equal(new byte[] { 10 }, first.Result.data);
+        Assert.True(held.TryTake(out taken, 5000));
+        Assert.Equal(new byte[] { 2 }, taken.data);
+
+        host.RemoveConnectedClient(clientId);
+        Assert.Equal(clientId, disconnected.Task.Result);
+        Assert.Throws<AggregateException>(() => second.Result);
+        host.Close();
+    }
 }

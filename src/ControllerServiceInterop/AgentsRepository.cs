@@ -16,13 +16,10 @@ namespace ControllerServiceInterop
     /// <summary>
     /// Where the agent packages come from (the agents CDN) and where they are kept (under the home).
     /// </summary>
-    public class AgentsRepository
+    public class AgentsRepository : SettingsSection
     {
-        private readonly Settings settings;
-
-        public AgentsRepository(Settings settings)
+        public AgentsRepository(Settings settings) : base(settings)
         {
-            this.settings = settings;
         }
 
         public string GetServerURL()

@@ -116,13 +116,23 @@ namespace ControllerServiceInterop
         [XmlText] public string value;
     }
 
-    public class CommSettings
+    /// <summary>
+    /// A part of the settings that the controller's classes read.
+    /// </summary>
+    public abstract class SettingsSection
     {
-        private readonly Settings settings;
+        protected readonly Settings settings;
 
-        public CommSettings(Settings settings)
+        protected SettingsSection(Settings settings)
         {
             this.settings = settings;
+        }
+    }
+
+    public class CommSettings : SettingsSection
+    {
+        public CommSettings(Settings settings) : base(settings)
+        {
         }
 
         public AgentComm GetAgentComm()
@@ -136,13 +146,10 @@ namespace ControllerServiceInterop
         }
     }
 
-    public class GeneralSettings
+    public class GeneralSettings : SettingsSection
     {
-        private readonly Settings settings;
-
-        public GeneralSettings(Settings settings)
+        public GeneralSettings(Settings settings) : base(settings)
         {
-            this.settings = settings;
         }
 
         public string GetID()
@@ -156,13 +163,10 @@ namespace ControllerServiceInterop
         }
     }
 
-    public class ProxyServerSettings
+    public class ProxyServerSettings : SettingsSection
     {
-        private readonly Settings settings;
-
-        public ProxyServerSettings(Settings settings)
+        public ProxyServerSettings(Settings settings) : base(settings)
         {
-            this.settings = settings;
         }
 
         public ProxyServer GetProxyServer()
@@ -171,13 +175,10 @@ namespace ControllerServiceInterop
         }
     }
 
-    public class IpConfigurationProvider
+    public class IpConfigurationProvider : SettingsSection
     {
-        private readonly Settings settings;
-
-        public IpConfigurationProvider(Settings settings)
+        public IpConfigurationProvider(Settings settings) : base(settings)
         {
-            this.settings = settings;
         }
 
         /// <summary>
