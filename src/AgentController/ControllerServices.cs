@@ -24,12 +24,13 @@ namespace AgentController
     }
 
     /// <summary>
-    /// The agent types the controller keeps packages of; -1, the installer, stands beside them.
+    /// The agent types the controller keeps packages of (the modules of GetSettingsParameters'
+    /// SettingType); -1, the installer, stands beside them.
     /// </summary>
     public enum Subagents
     {
-        Languard = 1,
+        Scanner = 1,
         Antivirus = 2,
-        EndPointSecurity = 3
+        DeviceControl = 3
     }
 }
