@@ -40,7 +40,7 @@ namespace AgentController
             network = new WindowsNetwork.Network(Path.Combine(crmiIni.Path(), "network.txt"), () => LocalAgentVersion(-1).version);
 
             agentServer = new AgentServer(commSettings);
-            agentServer.onGetAgentMSIVersion = type => Tuple.Create(LocalAgentVersion(type).version, LocalAgentVersion(type).checksum);
+            agentServer.onGetAgentMSIVersion = type => { ControllerServiceInterop.AgentVersion local = LocalAgentVersion(type); return Tuple.Create(local.version, local.checksum); };
             agentServer.onGetAgentMSI = GetAgentMSI;
             agentServer.onAgentStatusChanged = OnAgentStatusChanged;
             agentServer.onClientConnected += id => Task.Run(() => OnAgentConnected(id));
@@ -245,7 +245,7 @@ namespace AgentController
         /// </summary>
         private WebClient CreateWebClient()
         {
-            ProxyServer proxyServer = new ProxyServerSettings(settings).GetProxyServer();
+            ProxyServer proxyServer = settings.ProxyServer;
             WebClient webClient = new WebClient();
             webClient.Proxy = null;
             if (!string.IsNullOrEmpty(proxyServer.address))

@@ -28,14 +28,9 @@ namespace HttpComm
                 target.Write(body, 0, body.Length);
         }
 
-        public static Stream ReadBody(Stream input, string contentEncoding)
-        {
-            return contentEncoding == "gzip" ? new GZipStream(input, CompressionMode.Decompress) : input;
-        }
-
         public static Message ReadMessage(Stream input, string contentEncoding)
         {
-            using (Stream body = ReadBody(input, contentEncoding))
+            using (Stream body = contentEncoding == "gzip" ? new GZipStream(input, CompressionMode.Decompress) : input)
             using (MemoryStream buffer = new MemoryStream())
             {
                 body.CopyTo(buffer);
