@@ -73,6 +73,15 @@ public class ControllerTests : IDisposable
             Assert.Equal("2.0.0.0", available.version);
             Assert.Equal("installer", File.ReadAllText(Path.Combine(crmiIni.Path(), "Agent", "agent.msi")));
             Assert.False(File.Exists(Path.Combine(crmiIni.Path(), "Agent", "av.msi")));
+
+            // Nothing new on the CDN: the subagent package is fetched, and no agent is told of it.
+            Loopback.Agent second = ConnectedAgent(new SubagentVersion { agentType = 2, version = "1.0.0.0" });
+            string antivirus = Path.Combine(crmiIni.Path(), "Agent", "av.msi");
+            for (int i = 0; i < 100 && !File.Exists(antivirus); i++)
+                Thread.Sleep(100);
+            Thread.Sleep(500);
+            Assert.Equal("antivirus", File.ReadAllText(antivirus));
+            Assert.DoesNotContain(agent.received.Concat(second.received), r => (short)r.type == (short)AgentService.Method.NewAgentAvailable);
         }
     }
 

@@ -24,21 +24,32 @@ static class Loopback
 {
     public const string AgentPassword = "agent-secret";
 
+    private static readonly HashSet<int> usedPorts = new HashSet<int>();
+
+    /// <summary>
+    /// A free port not handed before in this run: the clients of earlier tests still poll theirs.
+    /// </summary>
     public static int FreePort()
     {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        int port;
+        do
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+        }
+        while (!usedPorts.Add(port));
         return port;
     }
 
     public static Settings CreateHome(out CrmiIni crmiIni)
     {
-        string output = AppDomain.CurrentDomain.BaseDirectory;
+        string output = Path.GetDirectoryName(typeof(Loopback).Assembly.Location);
         string home = Path.Combine(Path.GetTempPath(), "controller-" + Guid.NewGuid());
         Directory.CreateDirectory(Path.Combine(home, "Data"));
         Directory.CreateDirectory(Path.Combine(home, "Agent"));
+        Log.Folder = Path.Combine(home, "Logs");
         File.Copy(Path.Combine(output, "fciv.exe"), Path.Combine(home, "fciv.exe"));
         File.Copy(Path.Combine(output, "network.txt"), Path.Combine(home, "network.txt"));
         File.Copy(Path.Combine(output, "Data", "settings.xml"), Path.Combine(home, "Data", "settings.xml"));

@@ -43,7 +43,7 @@ namespace AgentController
             agentServer.onGetAgentMSIVersion = type => { ControllerServiceInterop.AgentVersion local = LocalAgentVersion(type); return Tuple.Create(local.version, local.checksum); };
             agentServer.onGetAgentMSI = GetAgentMSI;
             agentServer.onAgentStatusChanged = OnAgentStatusChanged;
-            agentServer.onClientConnected += id => Task.Run(() => OnAgentConnected(id));
+            agentServer.onClientConnected += id => new Thread(() => OnAgentConnected(id)) { IsBackground = true }.Start();
             agentServer.onClientDisconnected += id => { lock (connectedAgents) connectedAgents.Remove(id); };
 
             integratorClient = new IntegratorClient(commSettings, new GeneralSettings(settings), new ProxyServerSettings(settings), new IpConfigurationProvider(settings));
@@ -104,7 +104,8 @@ namespace AgentController
 
         /// <summary>
         /// Keeps the agent's subagent versions, then brings the repository up to date for the agent
-        /// types connected agents have and tells every connected agent of each package that changed.
+        /// types connected agents have and tells every connected agent when the installer (type -1)
+        /// changed.
         /// </summary>
         private void OnAgentConnected(Guid id)
         {
@@ -121,13 +122,14 @@ namespace AgentController
                 types.AddRange(Enum.GetValues(typeof(Subagents)).Cast<int>());
                 lock (agentsDownload)
                 {
+                    string installerVersion = LocalAgentVersion(-1).version;
                     using (WebClient webClient = CreateWebClient())
+                        agentsDownload.DownloadAgents(webClient, agentsDownload.GetRequiredAgentsVersions(types, agents));
+                    ControllerServiceInterop.AgentVersion installer = LocalAgentVersion(-1);
+                    if (installer.version != installerVersion)
                     {
-                        foreach (AgentVersionResult changed in agentsDownload.DownloadAgents(webClient, agentsDownload.GetRequiredAgentsVersions(types, agents)).Where(r => r.error == 0))
-                        {
-                            foreach (Guid agent in agents.Keys)
-                                agentServer.NewAgentAvailable(agent, new IntegratorController.AgentVersion { version = changed.version, checksum = changed.checksum });
-                        }
+                        foreach (Guid agent in agents.Keys)
+                            agentServer.NewAgentAvailable(agent, new IntegratorController.AgentVersion { version = installer.version, checksum = installer.checksum });
                     }
                 }
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using System.Threading.Tasks;
 using AgentFramework;
 
 namespace HttpComm
@@ -58,7 +57,9 @@ namespace HttpComm
                     if (request != null)
                     {
                         freeSlots.Wait();
-                        Task.Run(() => onRequest(request));
+                        // A thread of its own: a handler waiting on HTTP must not hold a pool thread,
+                        // which Mono's HttpWebRequest needs to complete every request, this poll's too.
+                        new Thread(() => onRequest(request)) { IsBackground = true }.Start();
                     }
                 }
                 catch (Exception e)
