@@ -51,6 +51,12 @@ public class AgentsDownloadTests : IDisposable
         Assert.Equal(0, result.error);
         Assert.Equal("new package", File.ReadAllText(localPackage));
         Assert.Equal("1.1.0.0", download.GetLocalAgentVersion(2, download.GetLocalAgentsVersions()).version);
+
+        cdn.Publish(2, "Antivirus.msi", "1.2.0.0", "newer package");
+        Assert.Equal(0, Download(2).Single().error);
+        AgentVersion saved = download.GetLocalAgentVersion(2, download.GetLocalAgentsVersions());
+        Assert.Equal("1.2.0.0", saved.version);
+        Assert.Equal("newer package", File.ReadAllText(Path.Combine(crmiIni.Path(), "Agent", saved.fileName)));
     }
 
     [Fact]

@@ -102,6 +102,25 @@ public class CommTests
         Assert.Equal(new[] { "a", "b" }, forwarded.Item3);
         client.Stop();
     }
+
+    [Fact]
+    public void AStopEndsEveryWaitingSendAndSendsWorkAfterTheNextStart()
+    {
+        Loopback.Integrator integrator = new Loopback.Integrator(settings.IntegratorComm.integrator);
+        IntegratorClient client = new IntegratorClient(new CommSettings(settings), new GeneralSettings(settings), new ProxyServerSettings(settings), new IpConfigurationProvider(settings));
+        Message hello = new Message { type = (3 << 16) | 1, data = new byte[] { 7 } };
+        client.Start();
+        client.Stop();
+        client.Start();
+        Assert.Equal(new byte[] { 7 }, client.Send(hello).Result.data);
+
+        integrator.answering.Reset();
+        Task<Message>[] waiting = { client.Send(hello), client.Send(hello) };
+        client.Stop();
+        Assert.All(waiting, send => Assert.Throws<AggregateException>(() => send.Wait(5000)));
+        integrator.answering.Set();
+    }
+
     [Fact]
     public void APollingClientHoldsAtMostMaxServerRequestsAndRemovalFailsWhatIsPending()
     {

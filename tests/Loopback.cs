@@ -84,11 +84,12 @@ static class Loopback
 
     /// <summary>
     /// The integrator's end: sends requests once the controller polls, and answers what the
-    /// controller relays with the relayed data.
+    /// controller relays with the relayed data while answering is set.
     /// </summary>
     public class Integrator
     {
         public readonly BlockingCollection<Message> relayed = new BlockingCollection<Message>();
+        public readonly ManualResetEventSlim answering = new ManualResetEventSlim(true);
         private readonly DuplexHttpService service;
         private readonly TaskCompletionSource<Guid> polled = new TaskCompletionSource<Guid>();
 
@@ -100,6 +101,7 @@ static class Loopback
             service.onClientRequest = request =>
             {
                 relayed.Add(request);
+                answering.Wait();
                 return new Message { id = request.id, flags = (int)Flag.response, data = request.data };
             };
             host.Open();

@@ -68,7 +68,7 @@ namespace AgentController
         }
 
         /// <summary>
-        /// Replaces commServer and service each time it is called; handlers attached to the
+        /// Closes and replaces commServer and service each time it is called; handlers attached to the
         /// previous host through the events above are not carried over.
         /// </summary>
         public void Init(ControllerServiceInterop.CommSettings commSettings)
@@ -77,6 +77,8 @@ namespace AgentController
                 = commSettings.GetAgentComm().controller;
            List<string> list = new List<string>();
            list.Add(controller.address);
+           if (commServer != null)
+               commServer.Close();
            // The stored password is decrypted only here, and the plain value goes straight into
            // the host.
            commServer = new CommServerHost(list, controller.user, new ControllerServiceInterop.Security().Decrypt(controller.password));

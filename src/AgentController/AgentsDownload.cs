@@ -11,7 +11,7 @@ namespace AgentController
 {
     class AgentVersionResult : AgentVersion
     {
-        public int error;
+        public int? error;
     }
 
     /// <summary>
@@ -218,7 +218,7 @@ namespace AgentController
 
                                 AgentVersion av = new AgentVersion
                                 {
-                                    fileName = tempAgentVerions[requestedAgent.type].fileName,
+                                    fileName = Path.GetFileName(destLocalFilePath),
                                     type = tempAgentVerions[requestedAgent.type].type,
                                     version = version,
                                     checksum = tempAgentVerions[requestedAgent.type].checksum
@@ -240,6 +240,8 @@ namespace AgentController
                     catch (Exception ex)
                     {
                         log.Error("Get requested agent {0} failed: {1}", requestedAgent.type, ex.Message);
+                        if (ex is WebException)
+                            persistedErrors[downloadURL] = new ServerError() { Message = ex.Message };
                         agent.error = ex.HResult;
                     }
 

@@ -19,8 +19,8 @@ namespace AgentController
 
             // The result is read from the first FILE_ENTRY in the file, so it is only right if the
             // file holds this one entry, which the delete at the end arranges.
-            Process fcivProc = Process.Start(Path.Combine(fcivPath, "fciv.exe"), "-add \"" + filePath + "\" -wp -sha1 -xml \"" + fcivXmlPath + "\"");
-            fcivProc.WaitForExit();
+            using (Process fcivProc = Process.Start(Path.Combine(fcivPath, "fciv.exe"), "-add \"" + filePath + "\" -wp -sha1 -xml \"" + fcivXmlPath + "\""))
+                fcivProc.WaitForExit();
 
 
             XmlDocument xmlDoc = new XmlDocument();

@@ -125,7 +125,7 @@ namespace AgentController
         private CancellationTokenSource requestTasksCancellation;
         private TaskFactory requestTasks;
 
-        private AutoResetEvent stopEvent = new AutoResetEvent(false);
+        private ManualResetEvent stopEvent = new ManualResetEvent(false);
 
         private bool disposedValue = false;
         #endregion
@@ -173,6 +173,7 @@ namespace AgentController
             // running are not interrupted.
             this.requestTasksCancellation = new CancellationTokenSource();
             this.requestTasks = new TaskFactory(requestTasksCancellation.Token);
+            this.stopEvent.Reset();
 
             // The stored ID must parse as a Guid, otherwise FormatException stops Start before any
             // client is created.
@@ -236,6 +237,7 @@ namespace AgentController
                     throw new Exception("Controller is stopping");
                 }
 
+                responseReceivedEvent.Dispose();
                 log.Info("Received response");
                 return response;
             });
