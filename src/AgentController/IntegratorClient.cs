@@ -155,18 +155,17 @@ namespace AgentController
         {
             log.Info("[Start]");
 
-            var IntegratorComm = settings.GetIntegratorComm();
-            var integrator = IntegratorComm.integrator;
+            var integratorComm = settings.GetIntegratorComm();
+            var integrator = integratorComm.integrator;
 
-            this.serverAddress = IntegratorComm.integrator.address;
+            this.serverAddress = integratorComm.integrator.address;
             this.user = integrator.user;
-            var security = new ControllerServiceInterop.Security();
             this.password = integrator.password;
             this.proxy = integrator.proxy;
             this.proxyUser = integrator.proxyUser;
             this.proxyPassword = integrator.proxyPassword;
-            this.archiveOverSize = IntegratorComm.controller.archiveOverSize;
-            this.maxServerRequests = IntegratorComm.controller.maxServerRequests;
+            this.archiveOverSize = integratorComm.controller.archiveOverSize;
+            this.maxServerRequests = integratorComm.controller.maxServerRequests;
 
             // Each Start gets a fresh source, so a Start after Stop is not handed an already
             // cancelled token. The token only keeps queued tasks from starting; tasks already
