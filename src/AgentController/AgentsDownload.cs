@@ -82,15 +82,15 @@ namespace AgentController
         {
             if (!first.Exists || !second.Exists || (first.Length != second.Length))
                 return false;
-            using (FileStream zeroFile = first.OpenRead())
-            using (FileStream oneFile = second.OpenRead())
+            using (FileStream firstFile = first.OpenRead())
+            using (FileStream secondFile = second.OpenRead())
             {
-                byte[] zeroHash = System.Security.Cryptography.MD5.Create().ComputeHash(zeroFile);
-                byte[] oneHash = System.Security.Cryptography.MD5.Create().ComputeHash(oneFile);
+                byte[] firstHash = System.Security.Cryptography.MD5.Create().ComputeHash(firstFile);
+                byte[] secondHash = System.Security.Cryptography.MD5.Create().ComputeHash(secondFile);
 
-                for (int i = 0; i < zeroHash.Length; i++)
+                for (int i = 0; i < firstHash.Length; i++)
                 {
-                    if (zeroHash[i] != oneHash[i])
+                    if (firstHash[i] != secondHash[i])
                         return false;
                 }
 
@@ -135,7 +135,7 @@ namespace AgentController
                 webClient.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore);
                 webClient.Headers.Add("Cache-Control", "no-cache");
 
-                Dictionary<int, ControllerServiceInterop.AgentVersion> tempAgentVerions = GetAgentsVersionsFromFile(localVersionsTemp);
+                Dictionary<int, ControllerServiceInterop.AgentVersion> tempAgentVersions = GetAgentsVersionsFromFile(localVersionsTemp);
 
                 agentsVersions.Reload();
                 List<ControllerServiceInterop.AgentVersion> localVersions = agentsVersions.GetAgentsVersions();
@@ -145,19 +145,19 @@ namespace AgentController
                     AgentVersionResult agent = new AgentVersionResult();
                     try
                     {
-                        if (tempAgentVerions.ContainsKey(requestedAgent.type))
+                        if (tempAgentVersions.ContainsKey(requestedAgent.type))
                         {
-                            agent.type = tempAgentVerions[requestedAgent.type].type;
-                            agent.fileName = tempAgentVerions[requestedAgent.type].fileName;
-                            agent.version = tempAgentVerions[requestedAgent.type].version;
-                            agent.checksum = tempAgentVerions[requestedAgent.type].checksum;
+                            agent.type = tempAgentVersions[requestedAgent.type].type;
+                            agent.fileName = tempAgentVersions[requestedAgent.type].fileName;
+                            agent.version = tempAgentVersions[requestedAgent.type].version;
+                            agent.checksum = tempAgentVersions[requestedAgent.type].checksum;
 
                             Version requestedVersion = null;
                             Version.TryParse(requestedAgent.version, out requestedVersion);
 
                             Version serverVersion = null;
-                            if (tempAgentVerions.ContainsKey(requestedAgent.type))
-                                Version.TryParse(tempAgentVerions[requestedAgent.type].version, out serverVersion);
+                            if (tempAgentVersions.ContainsKey(requestedAgent.type))
+                                Version.TryParse(tempAgentVersions[requestedAgent.type].version, out serverVersion);
 
                             Version localVersion = null;
                             int localIndex = localVersions.FindIndex(av => av.type.Equals(requestedAgent.type));
@@ -171,27 +171,27 @@ namespace AgentController
                             // download.
                             if (localVersion == null || (serverVersion != null && serverVersion > localVersion))
                             {
-                                string downloadFileURL = new Uri(Path.Combine(serverURL, tempAgentVerions[requestedAgent.type].fileName)).AbsoluteUri;
+                                string downloadFileURL = new Uri(Path.Combine(serverURL, tempAgentVersions[requestedAgent.type].fileName)).AbsoluteUri;
 
                                 // The package goes to a "_CDN" side file so the current package
                                 // stays in place until the checksum has matched.
-                                string tempFilePath = tempAgentVerions[requestedAgent.type].fileName + "_CDN";
-                                string fileTempPath = Path.Combine(localFolder, tempFilePath);
+                                string tempFileName = tempAgentVersions[requestedAgent.type].fileName + "_CDN";
+                                string fileTempPath = Path.Combine(localFolder, tempFileName);
                                 log.Info("Download file from {0} to {1}.", downloadFileURL, fileTempPath);
                                 downloadURL = downloadFileURL;
                                 webClient.DownloadFromServer(downloadFileURL, fileTempPath, persistedErrors);
 
                                 string checksum = Checksum.GetFileChecksum(crmiIni.Path(), fileTempPath);
-                                log.Info("Checksum expected={0}, actual={1}", tempAgentVerions[requestedAgent.type].checksum, checksum);
+                                log.Info("Checksum expected={0}, actual={1}", tempAgentVersions[requestedAgent.type].checksum, checksum);
                                 // A mismatch throws into the per-agent catch; the temporary file
                                 // stays on disk and the saved versions are not touched.
-                                if (!tempAgentVerions[requestedAgent.type].checksum.Equals(checksum, StringComparison.CurrentCultureIgnoreCase))
+                                if (!tempAgentVersions[requestedAgent.type].checksum.Equals(checksum, StringComparison.CurrentCultureIgnoreCase))
                                 {
                                     throw new Exception(string.Format("Checksum failed.", requestedAgent.type));
                                 }
 
-                                string version = tempAgentVerions[requestedAgent.type].version;
-                                string destLocalFilePath = Path.Combine(localFolder, tempAgentVerions[requestedAgent.type].fileName);
+                                string version = tempAgentVersions[requestedAgent.type].version;
+                                string destLocalFilePath = Path.Combine(localFolder, tempAgentVersions[requestedAgent.type].fileName);
                                 // When a local entry exists, the download replaces the file under
                                 // the local name, which may differ from the server's file name.
                                 if (localVersion != null)
@@ -219,9 +219,9 @@ namespace AgentController
                                 AgentVersion av = new AgentVersion
                                 {
                                     fileName = Path.GetFileName(destLocalFilePath),
-                                    type = tempAgentVerions[requestedAgent.type].type,
+                                    type = tempAgentVersions[requestedAgent.type].type,
                                     version = version,
-                                    checksum = tempAgentVerions[requestedAgent.type].checksum
+                                    checksum = tempAgentVersions[requestedAgent.type].checksum
                                 };
                                 agentsVersions.SetAgentVersion(av);
                                 // The versions store is saved after each agent, so agents that
@@ -316,7 +316,7 @@ namespace AgentController
 
                 notSubagent = agentType == -1;
                 if (!notSubagent)
-                    subagent = connectedAgents.Where(entry => entry.Value.SubagentsVersions.Where(s => s.Key == Convert.ToInt32(agentType)).Count() > 0).Count() > 0 ;
+                    subagent = connectedAgents.Where(entry => entry.Value.SubagentsVersions.Where(s => s.Key == agentType).Count() > 0).Count() > 0 ;
 
                 if (notSubagent || subagent)
                 {
