@@ -28,10 +28,10 @@ namespace AgentController
         public delegate Task<Message> OnRequestToIntegrator(Message request);
         public OnRequestToIntegrator onRequestToIntegrator = null;
 
-        public delegate Stream OnGetAgentMSI(string agentId, int subagents, Version version);
+        public delegate Stream OnGetAgentMSI(string agentId, int agentType, Version version);
         public OnGetAgentMSI onGetAgentMSI = null;
 
-        public delegate Tuple<string, string> OnGetAgentMSIVersion(int subagents);
+        public delegate Tuple<string, string> OnGetAgentMSIVersion(int agentType);
         public OnGetAgentMSIVersion onGetAgentMSIVersion = null;
 
         public delegate void OnAgentStatusChanged(string agentId, string agentName, AgentStatus newStatus);
@@ -226,7 +226,7 @@ namespace AgentController
             catch (Exception exc)
             {
                 log.Error(exc.ToString());
-                response = IntegratorClient.GetExceptionMessage(1, exc.HResult);
+                response = IntegratorClient.GetExceptionMessage((int)AgentError.InternalError, exc.HResult);
             }
             // The response id is copied from the request so the agent can match the reply; this
             // overwrites the id set by the handlers.
@@ -312,7 +312,7 @@ namespace AgentController
             {
                 // Method 10 must arrive through the stream path; on the message path it always
                 // answers with a fixed error.
-                case 10: return IntegratorClient.GetExceptionMessage(1, -2147483647);
+                case 10: return IntegratorClient.GetExceptionMessage((int)AgentError.InternalError, -2147483647);
                 case 11: return ProcessGetAgentMSIVersion (request);
                 default:
                     throw new Exception("Unknown method (id=" + methodId +")");
