@@ -44,13 +44,13 @@ namespace AgentController
         private static List<string> GetAllFileAndFolder(string path)
         {
             List<string> list = new List<string>();
-            foreach (string directories in Directory.GetDirectories(path))
+            foreach (string directory in Directory.GetDirectories(path))
             {
-                list.Add(directories);
+                list.Add(directory);
             }
-            foreach (string files in Directory.GetFiles(path))
+            foreach (string file in Directory.GetFiles(path))
             {
-                list.Add(files);
+                list.Add(file);
             }
             return list;
         }
